@@ -166,8 +166,12 @@ public class GamersNetwork : SingletonMonoBehaviour<GamersNetwork>, IGamersNetwo
     // the normal report path, which may queue it again.
     foreach (var pair in _achievements)
     {
-      if (pair.Value._reportPercentValueLater >= 0.0f)
-        ReportAchievement(pair.Value, pair.Value._reportPercentValueLater);
+      float percent = pair.Value._reportPercentValueLater;
+      // Taken off the queue first, so the report compares it with the sent or confirmed percent
+      // rather than with itself.
+      pair.Value._reportPercentValueLater = -1.0f;
+      if (percent >= 0.0f)
+        ReportAchievement(pair.Value, percent);
     }
   }
 

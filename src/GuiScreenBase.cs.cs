@@ -5,10 +5,10 @@ public class GuiScreenBase : MonoBehaviour
 {
 	// Protected data members
 	protected Vector2	_ScreenScaleFactor;
-	protected Vector2	_ScreenReferenceResolution;
+	protected Vector2	_ScreenReferenceResolution = new Vector2(1280, 720);
 	protected Rect		_ScreenTargetRect;
 	protected Rect		_ScreenCenteredFitRect;
-	protected float		_GlobalGUIScale;
+	protected float		_GlobalGUIScale = 1.0f;
 	protected GuiScaleMode _ScaleMode;
 
 	// Type definitions

@@ -206,8 +206,9 @@ public class PCFacebookAuthorizer : IFacebookAuthorizer
                 {
                     _www = new WWW(_urlGet);
                     _state = AuthorizationState.retrievingAccessToken;
-                    // Reset stops the stopwatch as well as zeroing it.
+                    // Restarted, so that after an empty answer a later focus gain can ask again.
                     _stopwatch.Reset();
+                    _stopwatch.Start();
                 }
             }
         } 

@@ -1,0 +1,6 @@
+/// <summary>
+/// How a link carries its load.
+/// </summary>
+public enum BridgeLinkType {
+    TrussLink
+}

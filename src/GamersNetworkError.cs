@@ -1,0 +1,9 @@
+/// <summary>
+/// The result of a GamersNetwork request.
+/// </summary>
+public enum GamersNetworkError
+{
+  Success,
+  NotAvailable,
+  UnsupportedPlatform
+}
