@@ -95,11 +95,10 @@ namespace UnityEngine {
         }
     }
 
+    /// <summary>
+    /// The scripts hold colours but call none of their members.
+    /// </summary>
     public struct Color {
-        public float r;
-        public float g;
-        public float b;
-        public float a;
     }
 
     public struct Rect {

@@ -14,8 +14,6 @@ namespace UnityEngine {
 
     public enum KeyCode {
         None = 0,
-        Return = 13,
-        Escape = 27,
         Space = 32,
         F = 102
     }
@@ -65,7 +63,6 @@ namespace UnityEngine {
 
     public enum NetworkReachability {
         NotReachable,
-        ReachableViaCarrierDataNetwork,
         ReachableViaLocalAreaNetwork
     }
 
