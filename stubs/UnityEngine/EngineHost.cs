@@ -32,8 +32,8 @@ namespace UnityEngine {
             _keysDown = _keysPressed;
             _keysPressed = new HashSet<KeyCode>();
 
-            foreach (MonoBehaviour behaviour in _EnabledBehaviours()) {
-                if (!behaviour._started) {
+            foreach (MonoBehaviour behaviour in _ActiveBehaviours()) {
+                if (behaviour.enabled && !behaviour._started) {
                     behaviour._started = true;
                     behaviour._Send("Start");
                 }
@@ -54,10 +54,8 @@ namespace UnityEngine {
                 }
             }
             _Send("Update");
-            foreach (GameObject gameObject in _ActiveObjects()) {
-                foreach (MonoBehaviour behaviour in gameObject._Behaviours()) {
-                    behaviour._StepCoroutines();
-                }
+            foreach (MonoBehaviour behaviour in _ActiveBehaviours()) {
+                behaviour._StepCoroutines();
             }
             _Send("LateUpdate");
             _keysDown.Clear();
@@ -67,10 +65,8 @@ namespace UnityEngine {
         /// Sends OnApplicationFocus to every behaviour of the active objects.
         /// </summary>
         public static void Focus(bool hasFocus) {
-            foreach (GameObject gameObject in _ActiveObjects()) {
-                foreach (MonoBehaviour behaviour in gameObject._Behaviours()) {
-                    behaviour._Send("OnApplicationFocus", hasFocus);
-                }
+            foreach (MonoBehaviour behaviour in _ActiveBehaviours()) {
+                behaviour._Send("OnApplicationFocus", hasFocus);
             }
         }
 
@@ -97,16 +93,19 @@ namespace UnityEngine {
             return _scene.FindAll(gameObject => gameObject._activeInHierarchy);
         }
 
-        private static List<MonoBehaviour> _EnabledBehaviours() {
+        private static List<MonoBehaviour> _ActiveBehaviours() {
             List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
             foreach (GameObject gameObject in _ActiveObjects()) {
-                behaviours.AddRange(gameObject._Behaviours().FindAll(behaviour => behaviour.enabled));
+                behaviours.AddRange(gameObject._Behaviours());
             }
             return behaviours;
         }
 
+        /// <summary>
+        /// To the started behaviours that are still enabled and active when their turn comes.
+        /// </summary>
         private static void _Send(string message) {
-            foreach (MonoBehaviour behaviour in _EnabledBehaviours()) {
+            foreach (MonoBehaviour behaviour in _ActiveBehaviours()) {
                 if (behaviour._started && !behaviour._destroyed && behaviour.enabled && behaviour.gameObject._activeInHierarchy) {
                     behaviour._Send(message);
                 }
