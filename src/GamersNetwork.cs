@@ -162,6 +162,10 @@ public class GamersNetwork : SingletonMonoBehaviour<GamersNetwork>, IGamersNetwo
   // resends achievements not yet reported due to offline status
   private void _ReportWaitingAchievements()
   {
+    // Sending waits for the achievement load, so a failed load is tried again first.
+    if (isPlayerAuthenticated && !_achievementsLoaded)
+      _implementation.LoadAchievements();
+
     // A negative pending value means nothing is queued. Any value of 0 or more is resent through
     // the normal report path, which may queue it again.
     foreach (var pair in _achievements)
@@ -275,15 +279,15 @@ public class GamersNetwork : SingletonMonoBehaviour<GamersNetwork>, IGamersNetwo
     if (disabled)
       return GamersNetworkError.NotAvailable;
 
-    if (_implementation == null)
-      return GamersNetworkError.UnsupportedPlatform;
-
     if (logMessages)
       Debug.Log(string.Format("GamersNetwork: ReportLeaderboardScore {0} at {1}", leaderboard.gamersNetworkID, score));
 
     // The first report or Show call initializes lazily when Initialize was never called.
     if (!_IsSystemAvailable())
       return GamersNetworkError.NotAvailable;
+
+    if (_implementation == null)
+      return GamersNetworkError.UnsupportedPlatform;
 
     if (_CanReportNow())
     {
@@ -380,6 +384,7 @@ public class GamersNetwork : SingletonMonoBehaviour<GamersNetwork>, IGamersNetwo
     if (disabled)
       return null;
 
+    _ValidateDictionaries();
     GamersNetworkAchievement[] achievements = new GamersNetworkAchievement[_achievements.Count];
     _achievements.Values.CopyTo(achievements, 0);
     return achievements;
@@ -406,13 +411,13 @@ public class GamersNetwork : SingletonMonoBehaviour<GamersNetwork>, IGamersNetwo
 
   public GamersNetworkError ReportAchievement(GamersNetworkAchievement achievement, float percent)
   {
-    if (_implementation == null)
-      return GamersNetworkError.NotAvailable;
-
     if (logMessages)
       Debug.Log(string.Format("GamersNetwork: ReportAchievement {0} at {1:P}", achievement.gamersNetworkID, percent / 100.0f));
 
     if (!_IsSystemAvailable())
+      return GamersNetworkError.NotAvailable;
+
+    if (_implementation == null)
       return GamersNetworkError.NotAvailable;
 
     // Sending waits for the achievement load, so the comparison below uses the backend's confirmed
@@ -440,13 +445,13 @@ public class GamersNetwork : SingletonMonoBehaviour<GamersNetwork>, IGamersNetwo
   // resets all the achievements registered with the actual GamersNetworkID(s) set
   public GamersNetworkError ResetAchievements()
   {
-    if (_implementation == null)
-      return GamersNetworkError.NotAvailable;
-
     if (logMessages)
       Debug.Log("GamersNetwork: ResetAchievements()");
 
     if (!_IsSystemAvailable())
+      return GamersNetworkError.NotAvailable;
+
+    if (_implementation == null)
       return GamersNetworkError.NotAvailable;
 
     var error = _implementation.ResetAchievements();
@@ -474,8 +479,9 @@ public class GamersNetwork : SingletonMonoBehaviour<GamersNetwork>, IGamersNetwo
     if (_noSystemAvailable)
       return false;
 
-    // After this, _noSystemAvailable is true only if init returned NotAvailable.
-    _Initialize();    // initialization can set that the system is not available
+    // After this, _noSystemAvailable is true only if init returned NotAvailable. Initialize also
+    // starts the retry loop when Start has already run.
+    Initialize();    // initialization can set that the system is not available
     return !_noSystemAvailable;
   }
 
@@ -510,6 +516,7 @@ public class GamersNetwork : SingletonMonoBehaviour<GamersNetwork>, IGamersNetwo
 
   public GamersNetworkLeaderboard GetLeaderboardWithGamersNetworkID(string gamersNetworkID)
   {
+    _ValidateDictionaries();
     GamersNetworkLeaderboard leaderboard;
     if (!_leaderboards.TryGetValue(gamersNetworkID, out leaderboard))
       Debug.LogError("GamersNetwork: Unknown leaderboard with ID: " + gamersNetworkID);
@@ -518,6 +525,7 @@ public class GamersNetwork : SingletonMonoBehaviour<GamersNetwork>, IGamersNetwo
 
   public GamersNetworkAchievement GetAchievementWithGamersNetworkID(string gamersNetworkID)
   {
+    _ValidateDictionaries();
     GamersNetworkAchievement achievement;
     if (!_achievements.TryGetValue(gamersNetworkID, out achievement))
       Debug.LogError("GamersNetwork: Unknown achievement with ID: " + gamersNetworkID);
@@ -548,13 +556,13 @@ public class GamersNetwork : SingletonMonoBehaviour<GamersNetwork>, IGamersNetwo
 
   public GamersNetworkError ShowAchievements()
   {
-    if (_implementation == null)
-      return GamersNetworkError.NotAvailable;
-
     if (logMessages)
       Debug.Log("GamersNetwork: ShowAchievements()");
 
     if (!_IsSystemAvailable())
+      return GamersNetworkError.NotAvailable;
+
+    if (_implementation == null)
       return GamersNetworkError.NotAvailable;
 
     return _implementation.ShowAchievements();
@@ -562,13 +570,13 @@ public class GamersNetwork : SingletonMonoBehaviour<GamersNetwork>, IGamersNetwo
 
   public GamersNetworkError ShowLeaderboard(GamersNetworkLeaderboard leaderboard = null)    // show selection if leaderboard is null
   {
-    if (_implementation == null)
-      return GamersNetworkError.NotAvailable;
-
     if (logMessages)
       Debug.Log("GamersNetwork: ShowLeaderboard( " + (leaderboard != null ? leaderboard.gamersNetworkID : null) + " ) ");
 
     if (!_IsSystemAvailable())
+      return GamersNetworkError.NotAvailable;
+
+    if (_implementation == null)
       return GamersNetworkError.NotAvailable;
 
     return _implementation.ShowLeaderboard(leaderboard);
@@ -644,7 +652,7 @@ public class GamersNetwork : SingletonMonoBehaviour<GamersNetwork>, IGamersNetwo
   private void _OnAchievementsLoadingFailed()
   {
     Debug.LogError("GamersNetwork: Failed to load achievements");
-    // Sends stay queued while this is false. Only a later successful load releases them.
+    // Sends stay queued while this is false. The retry loop loads again until a load succeeds.
     _achievementsLoaded = false;
   }
   private void _OnAchievementsLoadingSuccess(List<GamersNetworkAchievement> achievements)

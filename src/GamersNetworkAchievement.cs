@@ -40,6 +40,7 @@ public class GamersNetworkAchievement : GamersNetworkImplementationIDs, IMemberN
 
   /// <summary>
   ///  How much of the achievement does this user have completed? (0-100) Prefers the value waiting to be reported, then the one currently being reported, then the one confirmed by the backend
+  /// Setting it queues the value for the retry loop to report.
   /// </summary>
   public float percent
   {
@@ -54,7 +55,7 @@ public class GamersNetworkAchievement : GamersNetworkImplementationIDs, IMemberN
     }
     set
     {
-      percent = value;
+      _reportPercentValueLater = value;
     }
   }
 

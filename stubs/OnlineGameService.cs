@@ -1,6 +1,7 @@
 // Stand-in for the OpenFeint and The9 GameZone services and their SDKs, an instance each: one
 // signed-in player's achievements (id, title, percent) and best scores, kept in memory. A request
-// fails while Application.internetReachability is NotReachable, and before a player signed in.
+// fails while Application.internetReachability is NotReachable, and before a player signed in;
+// loading the achievements also fails while loadFails is set.
 // The service's screens print what they show.
 using System.Collections.Generic;
 using UnityEngine;
@@ -23,6 +24,12 @@ public class OnlineGameService {
     /// </summary>
     public readonly List<Achievement> achievements = new List<Achievement>();
     public readonly Dictionary<string, long> bestScores = new Dictionary<string, long>();
+
+    /// <summary>
+    /// Set, the achievement list can't be loaded (its request times out, say) while the rest goes
+    /// through.
+    /// </summary>
+    public bool loadFails;
 
     private bool _signedIn;
 
@@ -50,7 +57,7 @@ public class OnlineGameService {
     /// Copies of the achievements, or null when the request fails.
     /// </summary>
     public List<Achievement> LoadAchievements() {
-        if (!_CanRequest()) {
+        if (!_CanRequest() || loadFails) {
             return null;
         }
         return achievements.ConvertAll(a => new Achievement { id = a.id, title = a.title, percent = a.percent });

@@ -15,7 +15,7 @@ public class GamersNetworkTests : SceneTest
     /// <summary>
     /// The service knows one achievement, "first", at the player's heldPercent.
     /// </summary>
-    private static GamersNetwork Network(string backend, float heldPercent = 0.0f)
+    private static GamersNetwork Network(string backend, float heldPercent = 0.0f, bool initializeOnAwake = true)
     {
         if (backend != "DEBUG")
         {
@@ -23,7 +23,7 @@ public class GamersNetworkTests : SceneTest
         }
         return Add<GamersNetwork>(network =>
         {
-            network.initializeOnAwake = true;
+            network.initializeOnAwake = initializeOnAwake;
             network.useDebugImplementation = backend == "DEBUG";
             if (backend != "DEBUG") network.androidGamersNetwork = Enum.Parse<GamersNetwork.AndroidGamersNetworkImplementations>(backend);
             network.OpenFeint_Key = network.the9_Key = "key";
@@ -80,6 +80,55 @@ public class GamersNetworkTests : SceneTest
         Run(4.0f);
         Assert.Equal(80.0f, Service(backend).achievements[0].percent);
         Assert.Equal(80.0f, _achievement.percent);
+    }
+
+    [Fact]
+    public void AReportBeforeInitializeInitializesAndTheRetryLoopSendsItOnceOnline()
+    {
+        Application.internetReachability = NetworkReachability.NotReachable;
+        GamersNetwork network = Network("OPEN_FEINT", initializeOnAwake: false);
+        network.RegisterAchievement(_achievement);
+        network.RegisterLeaderboard(_leaderboard);
+        Run(0.02f);
+        _achievement.Report(60.0f);
+        _leaderboard.Report(42);
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Run(5.0f);
+        Assert.Equal(60.0f, OnlineGameService.OpenFeint.achievements[0].percent);
+        Assert.Equal(42, OnlineGameService.OpenFeint.bestScores["time"]);
+    }
+
+    [Fact]
+    public void AFailedAchievementLoadIsRetriedAndThenTheQueuedReportGoesOut()
+    {
+        OnlineGameService.OpenFeint.loadFails = true;
+        GamersNetwork network = Network("OPEN_FEINT");
+        network.RegisterAchievement(_achievement);
+        _achievement.Report(60.0f);
+        Run(4.0f);
+        Assert.Equal(0.0f, OnlineGameService.OpenFeint.achievements[0].percent);
+        OnlineGameService.OpenFeint.loadFails = false;
+        Run(4.0f);
+        Assert.Equal(60.0f, OnlineGameService.OpenFeint.achievements[0].percent);
+    }
+
+    [Fact]
+    public void SettingThePercentQueuesItForTheRetryLoop()
+    {
+        GamersNetwork network = Network("OPEN_FEINT");
+        network.RegisterAchievement(_achievement);
+        _achievement.percent = 30.0f;
+        Assert.Equal(30.0f, _achievement.percent);
+        Run(4.0f);
+        Assert.Equal(30.0f, OnlineGameService.OpenFeint.achievements[0].percent);
+    }
+
+    [Fact]
+    public void LookupsBeforeAnyRegistrationFindNothing()
+    {
+        Assert.Empty(Add<GamersNetwork>().GetAchievements());
+        Assert.Null(Add<GamersNetwork>().GetAchievementWithGamersNetworkID("FirstBridge"));
+        Assert.Null(Add<GamersNetwork>().GetLeaderboardWithGamersNetworkID("BestTime"));
     }
 
     [Fact]
