@@ -125,10 +125,13 @@ public abstract class FacebookAuthorizer : IFacebookAuthorizer
 
 
     /// <summary>
-    /// Only an authorized session is logged out. The state itself is left as it is.
+    /// A pending sign-in stops listening, so signing in again is not answered twice. Only an
+    /// authorized session is logged out. The state itself is left as it is.
     /// </summary>
     public void Reset()
     {
+        DeregisterLoginEvents();
+        DeregisterReauthorizationEvents();
         if (state == FacebookAuthorizerState.authorized)
         {
             Logout();

@@ -135,6 +135,7 @@ public class FacebookAuthorizerController : SingletonMonoBehaviour<FacebookAutho
 
         if (_authorize != null)
         {
+            DeregisterAuthorizationEvents();
             _authorize.Reset();
         }
         _authorize = null;
@@ -150,14 +151,14 @@ public class FacebookAuthorizerController : SingletonMonoBehaviour<FacebookAutho
     {
         if(disabled) return;
 
-        // An authorized session is kept. Any other state, pending included, drops the current
-        // authorizer.
+        // An authorized session is kept. Any other state, pending included, resets and drops the
+        // current authorizer.
         if (authorizeState == FacebookAuthorizerState.authorized)
             return;
 
         lock (_lock)
         {
-            _authorize = null;
+            reset();
             _shouldAuthorize = true;
         }
     }

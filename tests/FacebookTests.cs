@@ -109,5 +109,19 @@ public class FacebookTests : SceneTest
         Assert.Equal("failed", _result);
         Assert.Empty(Facebook.instance.posts);
     }
+
+    [Fact]
+    public void AuthorizingAgainWhileTheLoginDialogIsOpenSucceedsOnce()
+    {
+        FacebookAndroid.personWaits = true;
+        int succeeded = 0;
+        AndroidFacebookAuthorizer authorizer = new AndroidFacebookAuthorizer();
+        authorizer.AuthorizationSucceeded += (sender, e) => succeeded++;
+        authorizer.Authorize("123", new[] { "email" }, new[] { "publish_actions" }, null);
+        authorizer.Authorize("123", new[] { "email" }, new[] { "publish_actions" }, null);
+        FacebookAndroid.personConfirms();
+        Assert.Equal(1, succeeded);
+        Assert.Equal(FacebookAuthorizerState.authorized, authorizer.state);
+    }
 #endif
 }
