@@ -101,13 +101,13 @@ public class PCFacebookAuthorizer : IFacebookAuthorizer
                         // other shape throws into the outer catch and ends in errorUnknown.
                         Hashtable respObj =(Hashtable)MiniJSON.jsonDecode(_www.text);
 
-                        string urlGet = (string)respObj[json_Authorize];
+                        string urlAuthorize = (string)respObj[json_Authorize];
                         _urlGet = (string)respObj[json_Get];
 
                         _www = null;
                         _state = AuthorizationState.waitingForAuthorizationConfirm;
 
-                        Application.OpenURL( urlGet );
+                        Application.OpenURL( urlAuthorize );
 
                         // Time is measured from the moment the browser is opened.
                         _stopwatch.Reset();
