@@ -295,8 +295,7 @@ public class GamersNetwork : SingletonMonoBehaviour<GamersNetwork>, IGamersNetwo
       // callback fired inside the call, as in the debug implementation, then sees the right state.
       leaderboard._reportScoreLater = -1;
       leaderboard._currentlyReportingScore = score;
-      var error = _implementation.ReportLeaderboardScore(leaderboard, score);
-      return error;
+      return _implementation.ReportLeaderboardScore(leaderboard, score);
     }
 
     // Not initialized or not signed in: the newest score replaces any queued one. Success means
@@ -430,8 +429,7 @@ public class GamersNetwork : SingletonMonoBehaviour<GamersNetwork>, IGamersNetwo
       {
         achievement._currentlyReportingPercentValue = percent;
         achievement._reportPercentValueLater = -1.0f;
-        var error = _implementation.ReportAchievement(achievement, percent);
-        return error;
+        return _implementation.ReportAchievement(achievement, percent);
       }
       else if (logMessages)
         Debug.Log(string.Format("GamersNetwork: skipped because achievement {0} is already at {1:P}", achievement.gamersNetworkID, achievement.percent / 100.0f));

@@ -65,11 +65,10 @@ public class GuiScreenBase : MonoBehaviour
 	// Get scaled gui size
 	public Rect PosAbs (Rect rec)
 	{
-		Rect res = new Rect(rec.x * _ScreenScaleFactor.x + _ScreenCenteredFitRect.x,
-							rec.y * _ScreenScaleFactor.y + _ScreenCenteredFitRect.y,
-							rec.width * _ScreenScaleFactor.x,
-							rec.height * _ScreenScaleFactor.y);
-		return res;
+		return new Rect(rec.x * _ScreenScaleFactor.x + _ScreenCenteredFitRect.x,
+						rec.y * _ScreenScaleFactor.y + _ScreenCenteredFitRect.y,
+						rec.width * _ScreenScaleFactor.x,
+						rec.height * _ScreenScaleFactor.y);
 	}
 	
 	// Centered gui
@@ -87,11 +86,10 @@ public class GuiScreenBase : MonoBehaviour
 		float adjustedHeight = _ScreenCenteredFitRect.height - realSizeY;
 
 		// Resolve the command
-		Rect res = new Rect(adjustedWidth * recPos_rel.x + posOffset.x * _ScreenScaleFactor.x + _ScreenCenteredFitRect.x,
-							adjustedHeight * recPos_rel.y + posOffset.y * _ScreenScaleFactor.y + _ScreenCenteredFitRect.y,
-							realSizeX,
-							realSizeY);
-		return res;
+		return new Rect(adjustedWidth * recPos_rel.x + posOffset.x * _ScreenScaleFactor.x + _ScreenCenteredFitRect.x,
+						adjustedHeight * recPos_rel.y + posOffset.y * _ScreenScaleFactor.y + _ScreenCenteredFitRect.y,
+						realSizeX,
+						realSizeY);
 	}
 	
 	public Rect PosRel (Vector2 recPos_rel, Vector2 recSize)
@@ -114,11 +112,10 @@ public class GuiScreenBase : MonoBehaviour
 		float adjustedHeight = _ScreenTargetRect.height - realSizeY;
 
 		// Resolve the command
-		Rect res = new Rect(adjustedWidth * recPos_rel.x + posOffset.x * _ScreenScaleFactor.x + _ScreenTargetRect.x,
-							adjustedHeight * recPos_rel.y + posOffset.y * _ScreenScaleFactor.y + _ScreenTargetRect.y,
-							realSizeX,
-							realSizeY);
-		return res;
+		return new Rect(adjustedWidth * recPos_rel.x + posOffset.x * _ScreenScaleFactor.x + _ScreenTargetRect.x,
+						adjustedHeight * recPos_rel.y + posOffset.y * _ScreenScaleFactor.y + _ScreenTargetRect.y,
+						realSizeX,
+						realSizeY);
 	}
 		
 	public Rect PosRelWide (Vector2 recPos_rel, Vector2 recSize)
