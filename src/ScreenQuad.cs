@@ -16,7 +16,7 @@ public class ScreenQuad : MonoBehaviour {
 		Vector3 camForward = cam.transform.forward;
 		
 		float depthFactor = 0.999f; // setting this to 1.0f causes the quad to be culled by the main camera, so its invisible
-		// Places the quad almost at the far plane, so it sits behind the rest of the scene and
+		// Places the quad just past the near plane, so it sits in front of the rest of the scene and
 		// still stays inside the frustum.
 		float depth = cam.near * depthFactor + cam.far * (1.0f - depthFactor);
 		
